@@ -92,6 +92,12 @@ namespace DataWedgeLib
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(5)]
         public virtual extern bool Disable([In] bool bPersist);
+
+        public virtual extern event _IDataWedgeAPIEvents_OnStartEventHandler OnStart;
+
+        public virtual extern event _IDataWedgeAPIEvents_OnStopEventHandler OnStop;
+
+        public virtual extern event _IDataWedgeAPIEvents_OnDataEventHandler OnData;
     }
 }
 
@@ -560,5 +566,127 @@ namespace DataWedgeLib
         [DispId(5)]
         [MethodImpl(MethodImplOptions.InternalCall)]
         bool Disable([In] bool bPersist);
+    }
+}
+
+
+namespace DataWedgeLib
+{
+    /// <summary>
+    /// The COM source interface of DataWedgeAPIClass. The event provider looks up its connection
+    /// point by this Guid, and each sink helper implements it.
+    /// </summary>
+    [Guid("16B85EAC-4E4A-420A-A78E-2152F6DFED7F"), ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface _IDataWedgeAPIEvents
+    {
+        [DispId(1)]
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        void OnStart();
+
+        [DispId(2)]
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        void OnStop();
+
+        [DispId(3)]
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        void OnData([In][MarshalAs(UnmanagedType.BStr)] string a);
+    }
+}
+
+namespace DataWedgeLib
+{
+    [ComVisible(false)]
+    public delegate void _IDataWedgeAPIEvents_OnStartEventHandler();
+}
+
+namespace DataWedgeLib
+{
+    [ComVisible(false)]
+    public delegate void _IDataWedgeAPIEvents_OnStopEventHandler();
+}
+
+namespace DataWedgeLib
+{
+    [ComVisible(false)]
+    public delegate void _IDataWedgeAPIEvents_OnDataEventHandler(string a);
+}
+
+namespace DataWedgeLib
+{
+    /// <summary>
+    /// The .NET events of _IDataWedgeAPIEvents. When a caller adds a handler to the COM object,
+    /// the runtime finds the provider through ComEventInterface and creates it with that object.
+    /// </summary>
+    [ComEventInterface(typeof(_IDataWedgeAPIEvents), typeof(_IDataWedgeAPIEvents_EventProvider))]
+    [ComVisible(false)]
+    public interface _IDataWedgeAPIEvents_Event
+    {
+        event _IDataWedgeAPIEvents_OnStartEventHandler OnStart;
+
+        event _IDataWedgeAPIEvents_OnStopEventHandler OnStop;
+
+        event _IDataWedgeAPIEvents_OnDataEventHandler OnData;
+    }
+}
+
+namespace DataWedgeLib
+{
+    /// <summary>
+    /// The coclass interface: "new DataWedgeAPI()" creates a DataWedgeAPIClass COM object.
+    /// </summary>
+    [Guid("A6ADEBDB-85A9-498C-9651-2A9B5F9512BE"), ComImport, CoClass(typeof(DataWedgeAPIClass))]
+    public interface DataWedgeAPI : IDataWedgeAPI, _IDataWedgeAPIEvents_Event
+    {
+    }
+}
+
+namespace DataWedgeLib
+{
+    internal sealed partial class _IDataWedgeAPIEvents_EventProvider
+    {
+        event _IDataWedgeAPIEvents_OnStartEventHandler _IDataWedgeAPIEvents_Event.OnStart
+        {
+            add { this.add_OnStart(value); }
+            remove { this.remove_OnStart(value); }
+        }
+
+        event _IDataWedgeAPIEvents_OnStopEventHandler _IDataWedgeAPIEvents_Event.OnStop
+        {
+            add { this.add_OnStop(value); }
+            remove { this.remove_OnStop(value); }
+        }
+
+        event _IDataWedgeAPIEvents_OnDataEventHandler _IDataWedgeAPIEvents_Event.OnData
+        {
+            add { this.add_OnData(value); }
+            remove { this.remove_OnData(value); }
+        }
+
+        /// <summary>
+        /// Unadvises every stored sink helper and releases the connection point, under the same
+        /// lock as add and remove. Like a finalizer, it lets no exception out.
+        /// </summary>
+        public void Finalize()
+        {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                if (this.m_ConnectionPoint != null)
+                {
+                    foreach (_IDataWedgeAPIEvents_SinkHelper _SinkHelper in this.m_aEventSinkHelpers)
+                    {
+                        this.m_ConnectionPoint.Unadvise(_SinkHelper.m_dwCookie);
+                    }
+                    Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                }
+            }
+            catch (Exception)
+            {
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
+        }
     }
 }
