@@ -595,19 +595,16 @@ namespace DataWedgeLib
 
 namespace DataWedgeLib
 {
-    [ComVisible(false)]
     public delegate void _IDataWedgeAPIEvents_OnStartEventHandler();
 }
 
 namespace DataWedgeLib
 {
-    [ComVisible(false)]
     public delegate void _IDataWedgeAPIEvents_OnStopEventHandler();
 }
 
 namespace DataWedgeLib
 {
-    [ComVisible(false)]
     public delegate void _IDataWedgeAPIEvents_OnDataEventHandler(string a);
 }
 

@@ -39,10 +39,7 @@ namespace DataWedgeLib.Stubs
             {
                 return false;
             }
-            foreach (_IDataWedgeAPIEvents sink in new List<_IDataWedgeAPIEvents>(m_Sinks.Values))
-            {
-                sink.OnStart();
-            }
+            Raise(sink => sink.OnStart());
             return true;
         }
 
@@ -52,10 +49,7 @@ namespace DataWedgeLib.Stubs
             {
                 return false;
             }
-            foreach (_IDataWedgeAPIEvents sink in new List<_IDataWedgeAPIEvents>(m_Sinks.Values))
-            {
-                sink.OnStop();
-            }
+            Raise(sink => sink.OnStop());
             return true;
         }
 
@@ -73,13 +67,18 @@ namespace DataWedgeLib.Stubs
         /// <summary>The scanner: while Ready the data goes to every sink, otherwise it is dropped.</summary>
         public void Scan(string data)
         {
-            if (State != DataWedgeState.Ready)
+            if (State == DataWedgeState.Ready)
             {
-                return;
+                Raise(sink => sink.OnData(data));
             }
+        }
+
+        // A copy of the sinks, so that a handler may unsubscribe while it runs.
+        private void Raise(Action<_IDataWedgeAPIEvents> call)
+        {
             foreach (_IDataWedgeAPIEvents sink in new List<_IDataWedgeAPIEvents>(m_Sinks.Values))
             {
-                sink.OnData(data);
+                call(sink);
             }
         }
 
