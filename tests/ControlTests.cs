@@ -22,5 +22,12 @@ namespace DataWedgeLib.Tests
             Assert.Equal(typeof(DataWedgeAPIClass), typeof(DataWedgeAPI).GetCustomAttribute<CoClassAttribute>().CoClass);
             Assert.Equal(typeof(IDataWedgeAPI).GUID, typeof(DataWedgeAPI).GUID);
         }
+
+        // The server reports these numbers, and the enum's values depend on its declaration order.
+        [Fact]
+        public void StatesHaveTheServersValues()
+        {
+            Assert.Equal(new[] { 0, 1, 2, 3, 4 }, new[] { (int)DataWedgeState.Stopped, (int)DataWedgeState.Ready, (int)DataWedgeState.Disabled, (int)DataWedgeState.Sleeping, (int)DataWedgeState.Idle });
+        }
     }
 }
