@@ -67,10 +67,10 @@ namespace DataWedgeLib
 {
     /// <summary>
     /// The source-interface name list is separated and ended by null characters, which is why it
-    /// ends in a doubled terminator. TypeLibType 2 is FCanCreate, and ClassInterface 0 is None.
+    /// ends in a doubled terminator.
     /// </summary>
-    [Guid("7292BC27-A53D-4C1E-92FF-D234BBEB0E59"), ComImport, ComSourceInterfaces("DataWedgeLib._IDataWedgeAPIEvents\0\0"), TypeLibType((short)2)]
-    [ClassInterface((short)0)]
+    [Guid("7292BC27-A53D-4C1E-92FF-D234BBEB0E59"), ComImport, ComSourceInterfaces("DataWedgeLib._IDataWedgeAPIEvents\0\0"), TypeLibType(TypeLibTypeFlags.FCanCreate)]
+    [ClassInterface(ClassInterfaceType.None)]
     public class DataWedgeAPIClass : IDataWedgeAPI, DataWedgeAPI, _IDataWedgeAPIEvents_Event
     {
         /// <summary>
@@ -123,10 +123,10 @@ namespace DataWedgeLib
 namespace DataWedgeLib
 {
     /// <summary>
-    /// TypeLibType 4160 is FDispatchable (4096) plus FDual (64). For a dual interface the member
-    /// order fixes the vtable slots, so reordering members breaks calls made through the vtable.
+    /// For a dual interface the member order fixes the vtable slots, so reordering members breaks
+    /// calls made through the vtable.
     /// </summary>
-    [ComImport, Guid("B6EA2051-048A-11D1-82B9-00C04FB9942E"), TypeLibType((short)4160)]
+    [ComImport, Guid("B6EA2051-048A-11D1-82B9-00C04FB9942E"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     public interface IAxWinAmbientDispatch
     {
         /// <summary>
@@ -339,7 +339,7 @@ namespace DataWedgeLib
     /// base member is therefore repeated here with "new", in the base order, ahead of the added
     /// method. Leaving one out or reordering them shifts the slot of SetAmbientDispatch.
     /// </summary>
-    [Guid("B2D0778B-AC99-4C58-A5C8-E7724E5316B5"), ComImport, TypeLibType((short)4160)]
+    [Guid("B2D0778B-AC99-4C58-A5C8-E7724E5316B5"), ComImport, TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     public interface IAxWinAmbientDispatchEx : IAxWinAmbientDispatch
     {
         [DispId(1610743808)]
@@ -541,10 +541,9 @@ namespace DataWedgeLib
 namespace DataWedgeLib
 {
     /// <summary>
-    /// TypeLibType 4288 is FDispatchable (4096) plus FNonExtensible (128) plus FDual (64). The
-    /// member order and DispIds must stay in step with DataWedgeAPIClass.
+    /// The member order and DispIds must stay in step with DataWedgeAPIClass.
     /// </summary>
-    [Guid("A6ADEBDB-85A9-498C-9651-2A9B5F9512BE"), ComImport, TypeLibType((short)4288)]
+    [Guid("A6ADEBDB-85A9-498C-9651-2A9B5F9512BE"), ComImport, TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDual)]
     public interface IDataWedgeAPI
     {
         [DispId(1)]
