@@ -28,10 +28,8 @@ namespace DataWedgeLib
         /// </summary>
         private void Init()
         {
-            IConnectionPoint tmp = null;
-            Guid tmpGuid = new Guid(0x16b85eac, 0x4e4a, 0x420a, 0xa7, 0x8e, 0x21, 0x52, 0xf6, 0xdf, 0xed, 0x7f);
-            m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out tmp);
-            this.m_ConnectionPoint = (IConnectionPoint)tmp;
+            Guid eventInterfaceGuid = typeof(_IDataWedgeAPIEvents).GUID;
+            m_ConnectionPointContainer.FindConnectionPoint(ref eventInterfaceGuid, out this.m_ConnectionPoint);
             this.m_aEventSinkHelpers = new ArrayList();
         }
 
