@@ -49,10 +49,8 @@ namespace DataWedgeLib
                 // Every handler gets its own sink and cookie, even when the same handler is added
                 // twice.
                 _IDataWedgeAPIEvents_SinkHelper _SinkHelper = new _IDataWedgeAPIEvents_SinkHelper();
-                int cookie = 0;
                 // If Advise throws, the helper is never stored and the list stays as it was.
-                this.m_ConnectionPoint.Advise(_SinkHelper, out cookie);
-                _SinkHelper.m_dwCookie = cookie;
+                this.m_ConnectionPoint.Advise(_SinkHelper, out _SinkHelper.m_dwCookie);
                 _SinkHelper.m_OnStartDelegate = handler;
                 // The helper is stored only once its cookie is known, so removal can pass that
                 // cookie to Unadvise.
@@ -75,8 +73,7 @@ namespace DataWedgeLib
                 {
                     // Count is taken before RemoveAt, so it includes the helper being removed.
                     int count = this.m_aEventSinkHelpers.Count;
-                    int index;
-                    for (index = 0; index < count; index++)
+                    for (int index = 0; index < count; index++)
                     {
                         _IDataWedgeAPIEvents_SinkHelper _SinkHelper = (_IDataWedgeAPIEvents_SinkHelper)this.m_aEventSinkHelpers[index];
                         // Delegates compare equal when target and method match, so a new delegate
@@ -116,9 +113,7 @@ namespace DataWedgeLib
                     this.Init();
                 }
                 _IDataWedgeAPIEvents_SinkHelper _SinkHelper = new _IDataWedgeAPIEvents_SinkHelper();
-                int cookie = 0;
-                this.m_ConnectionPoint.Advise(_SinkHelper, out cookie);
-                _SinkHelper.m_dwCookie = cookie;
+                this.m_ConnectionPoint.Advise(_SinkHelper, out _SinkHelper.m_dwCookie);
                 _SinkHelper.m_OnStopDelegate = handler;
                 this.m_aEventSinkHelpers.Add(_SinkHelper);
             }
@@ -136,8 +131,7 @@ namespace DataWedgeLib
                 if (this.m_aEventSinkHelpers != null)
                 {
                     int count = this.m_aEventSinkHelpers.Count;
-                    int index;
-                    for (index = 0; index < count; index++)
+                    for (int index = 0; index < count; index++)
                     {
                         _IDataWedgeAPIEvents_SinkHelper _SinkHelper = (_IDataWedgeAPIEvents_SinkHelper)this.m_aEventSinkHelpers[index];
                         if (_SinkHelper.m_OnStopDelegate != null && _SinkHelper.m_OnStopDelegate.Equals(handler))
@@ -171,9 +165,7 @@ namespace DataWedgeLib
                     this.Init();
                 }
                 _IDataWedgeAPIEvents_SinkHelper _SinkHelper = new _IDataWedgeAPIEvents_SinkHelper();
-                int cookie = 0;
-                this.m_ConnectionPoint.Advise(_SinkHelper, out cookie);
-                _SinkHelper.m_dwCookie = cookie;
+                this.m_ConnectionPoint.Advise(_SinkHelper, out _SinkHelper.m_dwCookie);
                 _SinkHelper.m_OnDataDelegate = handler;
                 this.m_aEventSinkHelpers.Add(_SinkHelper);
             }
@@ -191,8 +183,7 @@ namespace DataWedgeLib
                 if (this.m_aEventSinkHelpers != null)
                 {
                     int count = this.m_aEventSinkHelpers.Count;
-                    int index;
-                    for (index = 0; index < count; index++)
+                    for (int index = 0; index < count; index++)
                     {
                         _IDataWedgeAPIEvents_SinkHelper _SinkHelper = (_IDataWedgeAPIEvents_SinkHelper)this.m_aEventSinkHelpers[index];
                         if (_SinkHelper.m_OnDataDelegate != null && _SinkHelper.m_OnDataDelegate.Equals(handler))
