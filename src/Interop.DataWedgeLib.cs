@@ -32,7 +32,6 @@ namespace DataWedgeLib
             if (m_OnStartDelegate != null)
             {
                 m_OnStartDelegate();
-                return;
             }
         }
         public void OnStop()
@@ -40,7 +39,6 @@ namespace DataWedgeLib
             if (m_OnStopDelegate != null)
             {
                 m_OnStopDelegate();
-                return;
             }
         }
         public void OnData(string a)
@@ -49,7 +47,6 @@ namespace DataWedgeLib
             if (m_OnDataDelegate != null)
             {
                 m_OnDataDelegate(a);
-                return;
             }
         }
         internal _IDataWedgeAPIEvents_SinkHelper()
