@@ -17,7 +17,7 @@ namespace DataWedgeExample
             Type providerType = typeof(_IDataWedgeAPIEvents_Event).GetCustomAttribute<ComEventInterfaceAttribute>().EventProvider;
             _IDataWedgeAPIEvents_Event events = (_IDataWedgeAPIEvents_Event)Activator.CreateInstance(providerType, server);
             events.OnStart += () => Console.WriteLine("start");
-            events.OnData += a => Console.WriteLine("data: \"" + a + "\"");
+            events.OnData += data => Console.WriteLine("data: \"" + data + "\"");
             events.OnStop += () => Console.WriteLine("stop");
             server.Start();
             foreach (string arg in args)

@@ -41,12 +41,12 @@ namespace DataWedgeLib
                 m_OnStopDelegate();
             }
         }
-        public void OnData(string a)
+        public void OnData(string data)
         {
             // The scanned data is passed through unchanged, including null or empty strings.
             if (m_OnDataDelegate != null)
             {
-                m_OnDataDelegate(a);
+                m_OnDataDelegate(data);
             }
         }
         internal _IDataWedgeAPIEvents_SinkHelper()
@@ -585,7 +585,7 @@ namespace DataWedgeLib
 
         [DispId(3)]
         [MethodImpl(MethodImplOptions.InternalCall)]
-        void OnData([In][MarshalAs(UnmanagedType.BStr)] string a);
+        void OnData([In][MarshalAs(UnmanagedType.BStr)] string data);
     }
 }
 
@@ -601,7 +601,7 @@ namespace DataWedgeLib
 
 namespace DataWedgeLib
 {
-    public delegate void _IDataWedgeAPIEvents_OnDataEventHandler(string a);
+    public delegate void _IDataWedgeAPIEvents_OnDataEventHandler(string data);
 }
 
 namespace DataWedgeLib

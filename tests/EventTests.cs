@@ -26,7 +26,7 @@ namespace DataWedgeLib.Tests
             _IDataWedgeAPIEvents_Event events = CreateProvider(server);
             List<string> log = new List<string>();
             events.OnStart += () => log.Add("start");
-            events.OnData += a => log.Add(a);
+            events.OnData += data => log.Add(data);
             events.OnStop += () => log.Add("stop");
 
             server.Start();
@@ -43,8 +43,8 @@ namespace DataWedgeLib.Tests
             DataWedgeServer server = new DataWedgeServer();
             _IDataWedgeAPIEvents_Event events = CreateProvider(server);
             List<string> log = new List<string>();
-            _IDataWedgeAPIEvents_OnDataEventHandler first = a => log.Add("first " + a);
-            _IDataWedgeAPIEvents_OnDataEventHandler second = a => log.Add("second " + a);
+            _IDataWedgeAPIEvents_OnDataEventHandler first = data => log.Add("first " + data);
+            _IDataWedgeAPIEvents_OnDataEventHandler second = data => log.Add("second " + data);
             // Before any add there is nothing to remove.
             events.OnData -= first;
             // The OnStart subscription stays throughout: removing the last one would release the
@@ -55,7 +55,7 @@ namespace DataWedgeLib.Tests
             int[] cookies = server.Cookies.ToArray();
 
             events.OnData -= first;
-            events.OnData -= a => log.Add("never added");
+            events.OnData -= data => log.Add("never added");
             events.OnStop -= () => log.Add("never added");
             Assert.Equal(new[] { cookies[0], cookies[2] }, server.Cookies);
 
@@ -78,7 +78,7 @@ namespace DataWedgeLib.Tests
             DataWedgeServer server = new DataWedgeServer();
             _IDataWedgeAPIEvents_Event events = CreateProvider(server);
             List<string> log = new List<string>();
-            events.OnData += a => log.Add(a);
+            events.OnData += data => log.Add(data);
             events.OnStop += () => log.Add("stop");
             server.Start();
 
