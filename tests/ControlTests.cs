@@ -1,6 +1,5 @@
 using System.Reflection;
 using System.Runtime.InteropServices;
-using DataWedgeLib;
 using Xunit;
 
 namespace DataWedgeLib.Tests
